@@ -1,5 +1,5 @@
 using System.Diagnostics;
-using CaldaLix.LPGStationWebServiceAPI.Contracts;
+using LPGStationWebServiceAPI.Contracts;
 
 namespace LPGFinderApp.Models
 {

@@ -97,6 +97,16 @@ namespace LPGFinderApp.PageModels
         }
 
 
+        /// <summary>
+        /// Reloads the favourites from the settings.
+        /// </summary>
+        private void RefreshStations()
+        {
+            _stations.Clear();
+            _settings.LoadFavouriteStations().Apply(_stations.Add);
+            AreStationsAvailable = _stations.Count > 0;
+        }
+
         public ICommand RemoveCommand
         {
             get { return _removeCommand; }

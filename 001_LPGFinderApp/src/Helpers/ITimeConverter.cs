@@ -1,0 +1,9 @@
+using System;
+
+namespace LPGFinderApp.Helpers
+{
+    public interface ITimeConverter
+    {
+        DateTime ToLocalTime(DateTime time);
+    }
+}

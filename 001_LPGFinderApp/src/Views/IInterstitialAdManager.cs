@@ -1,0 +1,10 @@
+using System;
+using System.Threading.Tasks;
+
+namespace LPGFinderApp.Views
+{
+    public interface IInterstitialAdManager
+    {
+        Task Show(Action onPresented = null);
+    }
+}
