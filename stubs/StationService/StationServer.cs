@@ -63,7 +63,7 @@ namespace StationService
                 TcpClient client;
                 try
                 {
-                    client = await _listener.AcceptTcpClientAsync();
+                    client = await _listener.AcceptTcpClientAsync().ConfigureAwait(false);
                 }
                 catch (Exception)
                 {
