@@ -27,12 +27,12 @@ namespace Stubs
         static ConsolePlatform()
         {
             MessagingCenter.Subscribe<Page, AlertArguments>(typeof(ConsolePlatform), Page.AlertSignalName, (page, alert) =>
-                Current.Ask(string.Join(": ", new[] { alert.Title, alert.Message }.Where(text => !string.IsNullOrEmpty(text))), answer => alert.SetResult(answer != null && answer == alert.Accept), alert.Accept, alert.Cancel));
+                Instance.Ask(string.Join(": ", new[] { alert.Title, alert.Message }.Where(text => !string.IsNullOrEmpty(text))), answer => alert.SetResult(answer != null && answer == alert.Accept), alert.Accept, alert.Cancel));
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(typeof(ConsolePlatform), Page.ActionSheetSignalName, (page, sheet) =>
-                Current.Ask(sheet.Title, sheet.SetResult, sheet.Buttons.Concat(new[] { sheet.Destruction, sheet.Cancel }).ToArray()));
+                Instance.Ask(sheet.Title, sheet.SetResult, sheet.Buttons.Concat(new[] { sheet.Destruction, sheet.Cancel }).ToArray()));
         }
 
-        private static ConsolePlatform Current => (ConsolePlatform)Device.PlatformServices;
+        private static ConsolePlatform Instance => (ConsolePlatform)Device.PlatformServices;
 
         public static Page CurrentPage
         {
@@ -58,6 +58,7 @@ namespace Stubs
 
         public void LoadApplication(Application application)
         {
+            Application.Current = application;
             Show();
         }
 
