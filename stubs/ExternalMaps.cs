@@ -8,9 +8,7 @@ namespace Plugin.ExternalMaps.Abstractions
 {
     public enum NavigationType
     {
-        Default,
-        Driving,
-        Walking
+        Driving
     }
 }
 
@@ -22,7 +20,7 @@ namespace Plugin.ExternalMaps
     {
         public static CrossExternalMaps Current { get; } = new CrossExternalMaps();
 
-        public Task<bool> NavigateTo(string name, double latitude, double longitude, NavigationType navigationType = NavigationType.Default)
+        public Task<bool> NavigateTo(string name, double latitude, double longitude, NavigationType navigationType)
         {
             Console.WriteLine($"(maps) {navigationType} to {name} at {latitude.ToString(CultureInfo.InvariantCulture)}, {longitude.ToString(CultureInfo.InvariantCulture)}");
             return Task.FromResult(true);

@@ -25,10 +25,9 @@ namespace Acr.UserDialogs
 
     public class ConfirmConfig
     {
-        public string Title { get; set; }
         public string Message { get; set; }
-        public string OkText { get; set; } = "OK";
-        public string CancelText { get; set; } = "Cancel";
+        public string OkText { get; set; }
+        public string CancelText { get; set; }
     }
 
     public class UserDialogs : IUserDialogs
@@ -63,7 +62,7 @@ namespace Acr.UserDialogs
 
         public Task<bool> ConfirmAsync(ConfirmConfig config)
         {
-            return ConsolePlatform.CurrentPage.DisplayAlert(config.Title, config.Message, config.OkText, config.CancelText);
+            return ConsolePlatform.CurrentPage.DisplayAlert(null, config.Message, config.OkText, config.CancelText);
         }
 
         public Task AlertAsync(string message, string title = null)
