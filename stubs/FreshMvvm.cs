@@ -74,7 +74,7 @@ namespace FreshMvvm
         /// <summary>
         /// The page model that pushed this one; it gets ReverseInit when this one is popped.
         /// </summary>
-        public FreshBasePageModel PreviousPageModel { get; internal set; }
+        internal FreshBasePageModel PreviousPageModel { get; set; }
 
         public virtual void Init(object initData)
         {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using LPGFinderApp.Models;
-using LPGFinderApp.Resources;
 using LPGFinderApp.Settings;
 using LPGFinderApp.ViewModels;
 using Plugin.Geolocator.Abstractions;
@@ -42,7 +41,7 @@ namespace LPGFinderApp.Helpers
             try
             {
                 var position = await _geolocator.GetPositionAsync(5000);
-                return new ThePosition { Latitude = position.Latitude, Longitude = position.Longitude, DisplayString = Strings.CurrentPosition };
+                return new ThePosition { Latitude = position.Latitude, Longitude = position.Longitude };
             }
             catch (Exception)
             {
