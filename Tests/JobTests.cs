@@ -122,7 +122,7 @@ namespace Tests
         public void AStationsPageShowsItsDetailsAndHidesWhatIsEmpty()
         {
             using var app = new TestApp(gps: "48.58,7.75");
-            var lastUpdate = new DateTime(2026, 12, 12, 8, 0, 0, DateTimeKind.Utc).ToLocalTime().ToString("g");
+            var lastUpdate = new DateTime(2026, 12, 12, 9, 0, 0, DateTimeKind.Utc).ToLocalTime().ToString("g");
 
             Assert.EndsWith("== Station ==\nGPL Neudorf\n135 Route du Rhin, Strasbourg\n03 88 00 00 01\n0.899 EUR\n" +
                 $"(Last price update: {lastUpdate})\n[1] Is the price still right?\n[2] New price\n[3] Directions\n[4] Add to favourites\n",
@@ -188,7 +188,7 @@ namespace Tests
             Assert.Contains("(success) The station was submitted\n== LPG Finder ==",
                 app.Type("1 LPG Test", "4 New pump", "5"));
             var proposal = Assert.Single(app.Server.Proposals);
-            Assert.Equal(("LPG Test", "Teststraße 1", "0.75", "New pump"), (proposal["n"], proposal["s"], proposal["p"], proposal["c"]));
+            Assert.Equal(("LPG Test", "Teststraße 1", "0.75", "New pump"), (proposal["n"], proposal["s"], proposal["p"], proposal["co"]));
 
             Assert.Contains("[1] Name: \n[2] Street: \n[3] Price: 0\n[4] Comment: \n", app.Type("2", "1 Other", "6"));
         }

@@ -37,7 +37,7 @@ namespace Tests
             var first = stations[0];
             Assert.Equal(("Autogas Reeperbahn", "Reeperbahn 1", "Hamburg", "040 1234567", 0.759, 53.5496, 9.966),
                 (first.Name, first.Street, first.City, first.PhoneNumber, first.Price, first.Latitude, first.Longitude));
-            Assert.Equal(new DateTime(2026, 12, 11, 5, 50, 0, DateTimeKind.Utc), first.LastPriceUpdate.ToUniversalTime());
+            Assert.Equal(new DateTime(2026, 12, 11, 6, 50, 0, DateTimeKind.Utc), first.LastPriceUpdate.ToUniversalTime());
         }
 
         [Fact]
@@ -63,10 +63,12 @@ namespace Tests
         [Fact]
         public async Task AProposalIsRecordedAndOneWithoutANameIsRefused()
         {
-            await _fetcher.ProposeNewStation(new Station { Name = "LPG Test", Street = "Teststraße 1", Price = 0.75, Comment = "New pump" });
+            await _fetcher.ProposeNewStation(new Station
+                { Name = "LPG Test", Street = "Teststraße 1", PostalCode = "10115", City = "Berlin", Price = 0.75, Comment = "New pump" });
 
             var proposal = Assert.Single(_server.Proposals);
-            Assert.Equal(("LPG Test", "Teststraße 1", "0.75", "New pump"), (proposal["n"], proposal["s"], proposal["p"], proposal["c"]));
+            Assert.Equal(("LPG Test", "Teststraße 1", "10115", "Berlin", "0.75", "New pump"),
+                (proposal["n"], proposal["s"], proposal["z"], proposal["c"], proposal["p"], proposal["co"]));
             await Assert.ThrowsAsync<WebException>(() => _fetcher.ProposeNewStation(new Station { Street = "Teststraße 2" }));
             Assert.Single(_server.Proposals);
         }

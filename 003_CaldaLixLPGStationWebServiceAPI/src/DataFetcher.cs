@@ -20,7 +20,7 @@ namespace CaldaLix.LPGStationWebServiceAPI
     {
       // Latitude and longitude are formatted with the invariant culture so the decimal separator
       // is always a dot, whatever the device culture, e.g. 51.5 and never 51,5.
-      var url = getExtendedUrl(StationUrl + "r=199&z=13&lng=" + longitude.ToString(CultureInfo.InvariantCulture) + "&lat=" + latitude.ToString(CultureInfo.InvariantCulture));
+      var url = getExtendedUrl(StationUrl + "r=" + radius + "&z=13&lng=" + longitude.ToString(CultureInfo.InvariantCulture) + "&lat=" + latitude.ToString(CultureInfo.InvariantCulture));
       // Every request sends an empty Cookie header; the service is used without a session.
       var content = await WebHelper.MakeGetRequest(url, cookie: string.Empty);
       var serializer = new DataContractJsonSerializer(typeof(Stations));
@@ -87,8 +87,8 @@ namespace CaldaLix.LPGStationWebServiceAPI
         + string.Format("di={0}", string.Empty)
         + string.Format("&n={0}", WebUtility.UrlEncode(newStation.Name))
         + string.Format("&s={0}", WebUtility.UrlEncode(newStation.Street))
-        + string.Format("&z={0}", string.Empty)
-        + string.Format("&c={0}", WebUtility.UrlEncode(newStation.Comment))
+        + string.Format("&z={0}", WebUtility.UrlEncode(newStation.PostalCode))
+        + string.Format("&c={0}", WebUtility.UrlEncode(newStation.City))
         + string.Format("&p={0}", newStation.Price)
         + string.Format("&co={0}", WebUtility.UrlEncode(newStation.Comment))
         + string.Format("&a={0}", string.Empty);

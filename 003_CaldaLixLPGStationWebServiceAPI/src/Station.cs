@@ -51,7 +51,8 @@ namespace CaldaLix.LPGStationWebServiceAPI
     public string LastPriceUpdateString { get; internal set; }
 
     /// <summary>
-    /// A fixed two-hour offset is subtracted, e.g. "2013-06-01 14:00" becomes 12:00 UTC.
+    /// The service gives German time, e.g. "2013-06-01 14:00" becomes 12:00 UTC in summer and
+    /// "2013-12-01 14:00" 13:00 UTC in winter.
     /// </summary>
     public DateTime LastPriceUpdate
     {
@@ -59,8 +60,8 @@ namespace CaldaLix.LPGStationWebServiceAPI
       {
         // convert from German time to UTC time
         DateTime result;
-        if(!string.IsNullOrWhiteSpace(LastPriceUpdateString) && DateTime.TryParse(LastPriceUpdateString, null, System.Globalization.DateTimeStyles.AssumeUniversal, out result))
-          return result.Subtract(new TimeSpan(2, 0, 0));
+        if(!string.IsNullOrWhiteSpace(LastPriceUpdateString) && DateTime.TryParse(LastPriceUpdateString, null, System.Globalization.DateTimeStyles.None, out result))
+          return TimeZoneInfo.ConvertTimeToUtc(result, TimeZoneInfo.FindSystemTimeZoneById("Europe/Berlin"));
 
         // An empty or unparsable timestamp yields DateTime.MinValue instead of an exception.
         return default(DateTime);

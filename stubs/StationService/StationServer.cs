@@ -20,9 +20,9 @@ namespace StationService
     public class StationServer : IDisposable
     {
         /// <summary>
-        /// Last updates are given in German time, as the client reads them back: UTC+2.
+        /// Last updates are given in German time, as the client reads them back.
         /// </summary>
-        private static readonly TimeSpan GermanTime = TimeSpan.FromHours(2);
+        private static readonly TimeZoneInfo GermanTime = TimeZoneInfo.FindSystemTimeZoneById("Europe/Berlin");
 
         private readonly TcpListener _listener;
         private readonly List<StationRecord> _stations;
@@ -157,7 +157,7 @@ namespace StationService
                 return (404, string.Empty);
             }
             station.Price = price;
-            station.LastUpdate = (DateTime.UtcNow + GermanTime).ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
+            station.LastUpdate = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, GermanTime).ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
             return (200, string.Empty);
         }
 
@@ -168,7 +168,7 @@ namespace StationService
                 return (400, string.Empty);
             }
             Proposals.Add(query);
-            Console.WriteLine($"Proposed station: {query["n"]}, {query["s"]}, price {query["p"]}, comment {query["c"]}");
+            Console.WriteLine($"Proposed station: {query["n"]}, {query["s"]}, price {query["p"]}, comment {query["co"]}");
             return (200, string.Empty);
         }
 
