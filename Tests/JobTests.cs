@@ -54,7 +54,9 @@ namespace Tests
             }
             using (var app = new TestApp(serviceReachable: false))
             {
-                Assert.Contains("(error) The stations could not be loaded", app.Type("1"));
+                var screen = app.Type("1");
+                Assert.Contains("(error) The stations could not be loaded", screen);
+                Assert.DoesNotContain(TestApp.LoadingOverlay, screen);
                 Assert.False(app.PageModel<StationListPageModel>().ShowStationsList);
             }
         }
@@ -98,7 +100,9 @@ namespace Tests
             using var app = new TestApp();
             app.Type("1", "2", "2");
 
-            Assert.Contains("Is this the right location?\nReeperbahn 1, Hamburg, Germany", app.Type("1 Reeperbahn 1", "3 Hamburg", "5"));
+            var confirm = app.Type("1 Reeperbahn 1", "3 Hamburg", "5");
+            Assert.Contains("Is this the right location?\nReeperbahn 1, Hamburg, Germany", confirm);
+            Assert.DoesNotContain(TestApp.LoadingOverlay, confirm);
             Assert.Contains("[2] * Reeperbahn 1, Hamburg, Germany", app.Type("1"));
             Assert.Equal("Hamburg", new PositionSettings(CrossSettings.Current).LoadPositions().First().City);
         }
@@ -155,8 +159,8 @@ namespace Tests
         {
             using var app = new TestApp(gps: "48.58,7.75");
 
-            Assert.Contains("(maps) Driving to  at 48.585, 7.735", app.Type("1", "3", "3"));
-            Assert.Contains("(maps) Driving to  at 48.5672, 7.7789", app.Type("back", "4", "3"));
+            Assert.Contains("(maps) Driving to GPL Gare at 48.585, 7.735", app.Type("1", "3", "3"));
+            Assert.Contains("(maps) Driving to GPL Neudorf at 48.5672, 7.7789", app.Type("back", "4", "3"));
         }
 
         [Fact]

@@ -17,6 +17,7 @@ namespace Tests
     public sealed class TestApp : IDisposable
     {
         public const string InterstitialAd = "-- Info: Ad would be shown now\n[1] OK\n";
+        public const string LoadingOverlay = "-- (loading)";
         private readonly TextWriter _console = Console.Out;
         private readonly StringWriter _output = new StringWriter();
 

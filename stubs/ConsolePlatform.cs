@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
+using Acr.UserDialogs;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -106,6 +107,10 @@ namespace Stubs
         {
             Settle();
             _targets.Clear();
+            if (UserDialogs.LoadingShown != null)
+            {
+                Console.WriteLine($"-- (loading) {UserDialogs.LoadingShown}");
+            }
             if (_answerDialog != null)
             {
                 Console.WriteLine($"-- {_dialog}");

@@ -1,5 +1,6 @@
 // Stand-in for the Acr.UserDialogs package, which no registry here serves: questions go to the
 // current page's DisplayAlert, so the platform answers them; the rest is written to standard output.
+// The loading overlay stays up from its Show to its Hide, and the platform shows it over the page.
 using System;
 using System.Threading.Tasks;
 using Stubs;
@@ -34,13 +35,20 @@ namespace Acr.UserDialogs
     {
         public static IUserDialogs Instance { get; } = new UserDialogs();
 
+        /// <summary>
+        /// The loading overlay's title while it is up, else null.
+        /// </summary>
+        public static string LoadingShown { get; private set; }
+
         public void ShowLoading(string title = null)
         {
+            LoadingShown = title ?? string.Empty;
             Console.WriteLine($"(loading) {title}");
         }
 
         public void HideLoading()
         {
+            LoadingShown = null;
         }
 
         public IProgressDialog Loading(string title = null)
@@ -81,6 +89,7 @@ namespace Acr.UserDialogs
 
             public void Hide()
             {
+                Instance.HideLoading();
             }
         }
     }

@@ -46,6 +46,7 @@ namespace LPGFinderApp.PageModels
                     return;
                 }
 
+                _dialogService.HideLoading();
                 var answer = await _dialogService.ConfirmAsync(new ConfirmConfig
                 {
                     Message = Strings.GetPositionViewModel_LocationService_IsRightLocationQuestion_Message + Environment.NewLine + location.Address,

@@ -215,6 +215,7 @@ namespace LPGFinderApp.PageModels
             catch (Exception e)
             {
                 AreStationsAvailable = false;
+                progressDialog.Hide();
                 _userDialogs.ShowError(Strings.StationListPageModel_StationsLoadingError_Message, 2000);
             }
         }

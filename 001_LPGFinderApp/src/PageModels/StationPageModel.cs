@@ -208,10 +208,20 @@ namespace LPGFinderApp.PageModels
 
         private async Task ExecuteGetDirectionsCommand()
         {
-            var position = await GetPosition();
+            Position position;
+            try
+            {
+                position = await GetPosition();
+            }
+            catch (Exception)
+            {
+                _userDialogs.ShowError(Strings.StationPageModel_GetDirectionsError_Message, 3000);
+                return;
+            }
 
             var targetPin = new Pin()
             {
+                Label = Station.Name,
                 Position = position
             };
 
