@@ -23,8 +23,7 @@ namespace CaldaLix.LPGStationWebServiceAPI
       respStream.Flush();
       using (var sr = new StreamReader(respStream))
       {
-        var strContent = sr.ReadToEnd();
-        return strContent;
+        return sr.ReadToEnd();
       }
     }
 

@@ -48,9 +48,7 @@ namespace LPGFinderApp
             // This must come after all registrations, because the page model and its dependencies
             // are resolved from this container.
             var page = FreshPageModelResolver.ResolvePageModel<MainMenuPageModel>();
-            var _navigationContainer = new FreshNavigationContainer(page);
-
-            MainPage = _navigationContainer;
+            MainPage = new FreshNavigationContainer(page);
 		}
 
 		protected override void OnStart()

@@ -55,7 +55,7 @@ namespace LPGFinderApp.PageModels
                 // another try.
                 await CoreMethods.PopPageModel();
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 _userDialogs.HideLoading();
                 _userDialogs.ShowError(Strings.NewStagePageModel_SubmitNewStationErrorMessage, 2000);

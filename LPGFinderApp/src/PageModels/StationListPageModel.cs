@@ -212,7 +212,7 @@ namespace LPGFinderApp.PageModels
                     await _interstitialAdManager.Show();
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 AreStationsAvailable = false;
                 progressDialog.Hide();
