@@ -18,7 +18,7 @@ namespace LPGFinderApp.PageModels
         public FavouritesPageModel(IFavouriteSettings settings)
         {
             _settings = settings;
-            _removeCommand = new Command(Execute);
+            _removeCommand = new Command(RemoveStation);
             // The view gets a read-only wrapper over _stations, so only this class can change the
             // list.
             Stations = new ReadOnlyObservableCollection<Station>(_stations);
@@ -27,7 +27,7 @@ namespace LPGFinderApp.PageModels
         /// <summary>
         /// Ignores parameters that are not a Station, then reloads the list so the removal shows.
         /// </summary>
-        private void Execute(object parameter)
+        private void RemoveStation(object parameter)
         {
             var station = parameter as Station;
             if (station == null)

@@ -43,14 +43,14 @@ namespace LPGFinderApp.PageModels
         /// </summary>
         public async Task SubmitStation()
         {
-            _userDialogs.ShowLoading(Strings.NewStagePageModel_SubmittingNewStationLoadingMessage);
+            _userDialogs.ShowLoading(Strings.NewStationPageModel_SubmittingNewStationLoadingMessage);
 
             try
             {
                 await _lpgStationService.ProposeNewStation(NewStation);
 
                 _userDialogs.HideLoading();
-                _userDialogs.ShowSuccess(Strings.NewStagePageModel_SubmittedNewStationSuccessMessage, 2000);
+                _userDialogs.ShowSuccess(Strings.NewStationPageModel_SubmittedNewStationSuccessMessage, 2000);
                 // Leaves the page only on success; after an error the entered data stays for
                 // another try.
                 await CoreMethods.PopPageModel();
@@ -58,7 +58,7 @@ namespace LPGFinderApp.PageModels
             catch (Exception)
             {
                 _userDialogs.HideLoading();
-                _userDialogs.ShowError(Strings.NewStagePageModel_SubmitNewStationErrorMessage, 2000);
+                _userDialogs.ShowError(Strings.NewStationPageModel_SubmitNewStationErrorMessage, 2000);
             }
         }
 

@@ -245,20 +245,20 @@ namespace LPGFinderApp.PageModels
 
             // FirstOrDefault on no result yields a default Position, which has both coordinates at
             // zero; that zero pair is what the retry below tests for.
-            var station = positions.FirstOrDefault();
+            var position = positions.FirstOrDefault();
 
             // On Android, an address starting with a street number that found nothing is retried
             // with the number rounded down, e.g. "1234 Main St" becomes "1200 Main St".
-            if (station.Latitude == 0 && station.Longitude == 0 && AddressBeginsWithNumber(Station.AddressString) && Device.OS == TargetPlatform.Android)
+            if (position.Latitude == 0 && position.Longitude == 0 && AddressBeginsWithNumber(Station.AddressString) && Device.OS == TargetPlatform.Android)
             {
                 var rounded = GetAddressWithRoundedStreetNumber(Station.AddressString);
 
                 var roundedAddressPositions = await _geocoder.GetPositionsForAddressAsync(rounded);
                 
-                station = roundedAddressPositions.FirstOrDefault();
+                position = roundedAddressPositions.FirstOrDefault();
             }
 
-            return station;
+            return position;
         }
 
         private static bool AddressBeginsWithNumber(string address)
@@ -307,21 +307,21 @@ namespace LPGFinderApp.PageModels
 
             var number = address.Substring(0, index + 1);
 
-            int itsInt;
-            // The parse result is ignored; a failed parse leaves itsInt at 0, which the next check
-            // catches.
-            Int32.TryParse(number, out itsInt);
+            int streetNumber;
+            // The parse result is ignored; a failed parse leaves streetNumber at 0, which the next
+            // check catches.
+            Int32.TryParse(number, out streetNumber);
 
-            if (itsInt == 0)
+            if (streetNumber == 0)
             {
                 return address;
             }
 
-            var rounded = itsInt.RoundToLowestHundreds();
+            var rounded = streetNumber.RoundToLowestHundreds();
 
             // Replace changes every occurrence of the number's text, not only the leading one, and
             // works on the parsed value's text, so "0123" would not be matched.
-            return address.Replace(itsInt.ToString(), rounded.ToString());
+            return address.Replace(streetNumber.ToString(), rounded.ToString());
         }
 
         public override void Init(object initData)
